@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class SoundManagerScript : MonoBehaviour
+{
+    public static SoundManagerScript instance;
+
+    // The first AudioSource is the one GameController switches with the sound setting.
+    AudioSource efxSource;
+    AudioSource musicSource;
+
+    public float lowPitchRange = 0.95f;
+    public float highPitchRange = 1.05f;
+
+    void Awake()
+    {
+        instance = this;
+        var sources = GetComponents<AudioSource>();
+        efxSource = sources[0];
+        musicSource = sources[1];
+    }
+
+    public void PlaySingle(AudioClip clip)
+    {
+        musicSource.clip = clip;
+        musicSource.Play();
+    }
+
+    /// <summary>
+    /// Plays the clip at a pitch picked at random around 1.
+    /// </summary>
+    public void RandomizeSfx(AudioClip clip)
+    {
+        efxSource.pitch = Random.Range(lowPitchRange, highPitchRange);
+        efxSource.clip = clip;
+        efxSource.Play();
+    }
+}
