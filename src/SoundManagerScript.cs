@@ -8,9 +8,6 @@ public class SoundManagerScript : MonoBehaviour
     AudioSource efxSource;
     AudioSource musicSource;
 
-    public float lowPitchRange = 0.95f;
-    public float highPitchRange = 1.05f;
-
     void Awake()
     {
         instance = this;
@@ -30,7 +27,7 @@ public class SoundManagerScript : MonoBehaviour
     /// </summary>
     public void RandomizeSfx(AudioClip clip)
     {
-        efxSource.pitch = Random.Range(lowPitchRange, highPitchRange);
+        efxSource.pitch = Random.Range(0.95f, 1.05f);
         efxSource.clip = clip;
         efxSource.Play();
     }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class movator : MonoBehaviour
 {
-    public float speed = 1f;
+    const float speed = 1f;
 
     float startX;
     float travelled;
