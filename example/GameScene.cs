@@ -79,11 +79,18 @@ public static class GameScene
             Transform block = game.newBlock.transform;
             held = (block.position.x < 0f ? "left " : "right ") + block.position + " " + game.newBlock.GetComponent<Renderer>().material.color;
         }
-        string playing = string.Join(",", GameObject.Find("SoundManager").GetComponents<AudioSource>().Where(item => item.isPlaying).Select(item => item.clip.name));
         int boardBlocks = new[] { "BoardBlock", "PreviousBoardBlockLeft", "PreviousBoardBlockRight" }.Sum(tag => GameObject.FindGameObjectsWithTag(tag).Length);
         return $"score {game.ScoreText.text} best {game.BestScoreText.text} coins {game.CoinsText.text} {game.CoinsHelpText.text}"
-            + $" | held {held} | background {Camera.main.backgroundColor} | playing {playing}"
+            + $" | held {held} | background {Camera.main.backgroundColor} | playing {Playing()}"
             + $" | blocks {game.AllBlocks.transform.childCount} board blocks {boardBlocks}";
+    }
+
+    /// <summary>
+    /// The clips playing on the SoundManager's sources, comma-joined.
+    /// </summary>
+    public static string Playing()
+    {
+        return string.Join(",", GameObject.Find("SoundManager").GetComponents<AudioSource>().Where(item => item.isPlaying).Select(item => item.clip.name));
     }
 
     static AudioClip[] Clips(string prefix, int count)

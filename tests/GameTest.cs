@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -28,7 +27,7 @@ public abstract class GameTest : IDisposable
 
     protected static AudioSource[] Sources => GameObject.Find("SoundManager").GetComponents<AudioSource>();
 
-    protected static string Playing => string.Join(",", Sources.Where(item => item.isPlaying).Select(item => item.clip.name));
+    protected static string Playing => GameScene.Playing();
 
     protected void Load(int mode)
     {
