@@ -33,6 +33,7 @@ public class GameController : MonoBehaviour
     public GameObject onlyBoard2;
 
     public float currentYpos = 0f;
+    float cameraTargetYpos; // Where ChangeCameraPos is taking the camera
 
     bool isLeft = false;
 
@@ -191,6 +192,7 @@ public class GameController : MonoBehaviour
             generateBlockRandomColor();
         }
         Camera.main.GetComponent<Camera>().backgroundColor = RandomColorForLerp;
+        cameraTargetYpos = Camera.main.gameObject.transform.position.y;
     }
 
     /// <summary>
@@ -995,7 +997,8 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Raises the camera 0.001 more than the spawn rise, e.g. 0.009 per drop in mode 0. The factor
+    /// Raises the camera's target 0.001 more than the spawn rise, e.g. 0.009 per drop in mode 0,
+    /// so a drop made while the camera is still moving adds a full step. The factor
     /// elapsedTime / 0.2 reaches 1 after 0.2 s. Vector3.Lerp clamps it, so for the rest of the
     /// second the camera holds at the target.
     /// </summary>
@@ -1003,7 +1006,8 @@ public class GameController : MonoBehaviour
     {
         float elapsedTime = 0;
         Vector3 temp = Camera.main.gameObject.transform.position;
-        temp.y = temp.y + deltaCurrentYpos + 0.001f;
+        cameraTargetYpos += deltaCurrentYpos + 0.001f;
+        temp.y = cameraTargetYpos;
         while (elapsedTime < 1f)
         {
             Vector3 newCameraPos = Vector3.Lerp(Camera.main.gameObject.transform.position, temp, (elapsedTime / 0.2f));

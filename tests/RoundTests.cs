@@ -29,6 +29,11 @@ public class RoundTests : GameTest
         Assert.Equal(game.LeftSpawnPos, game.newBlock.transform.position);
         Engine.RunFrames(60);
         Assert.Equal(cameraY + 0.009f, Camera.main.transform.position.y, 4);
+
+        // Two drops 0.1 s apart raise the camera by two full steps.
+        Tap(2, 6);
+        Engine.RunFrames(60);
+        Assert.Equal(cameraY + 0.027f, Camera.main.transform.position.y, 4);
     }
 
     [Fact]
