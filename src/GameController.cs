@@ -441,7 +441,7 @@ public class GameController : MonoBehaviour
         }
     }
 
-    public void getAndPLayRandomMelody()
+    public void getAndPlayRandomMelody()
     {
         // mRandom and mOriginal are unlocked on first run, so more than 2 entries means at least
         // one other song to draw from. Clips are matched by their asset name.
@@ -472,7 +472,7 @@ public class GameController : MonoBehaviour
         {
             if (song == "mRandom")
             {
-                getAndPLayRandomMelody();
+                getAndPlayRandomMelody();
             }
             if (song == "mOriginal")
             {
@@ -909,8 +909,8 @@ public class GameController : MonoBehaviour
                     }
                     AllBlocksForDestroy.Add(theBlock);
                 }
-                StartCoroutine(CorotuneForDestroyChangeColor());
-                StartCoroutine(CorotuneForDestroyChangeScale());
+                StartCoroutine(CoroutineForDestroyChangeColor());
+                StartCoroutine(CoroutineForDestroyBlocks());
             }
         }
 
@@ -1261,7 +1261,7 @@ public class GameController : MonoBehaviour
     /// Fades each marked block toward (255,100,100) in 100 steps of 0.02 s. It ends at once if a
     /// marked block has already been destroyed.
     /// </summary>
-    IEnumerator CorotuneForDestroyChangeColor()
+    IEnumerator CoroutineForDestroyChangeColor()
     {
         float progress = 0;
         float increment = 0.01f;
@@ -1286,7 +1286,7 @@ public class GameController : MonoBehaviour
     /// Waits 1.2 s, then destroys every marked block and empties the list so the next round starts
     /// from nothing.
     /// </summary>
-    IEnumerator CorotuneForDestroyChangeScale()
+    IEnumerator CoroutineForDestroyBlocks()
     {
         yield return new WaitForSeconds(1.2f);
         foreach (var item in AllBlocksForDestroy)
