@@ -191,7 +191,7 @@ public class GameController : MonoBehaviour
         {
             generateBlockRandomColor();
         }
-        Camera.main.GetComponent<Camera>().backgroundColor = RandomColorForLerp;
+        Camera.main.backgroundColor = RandomColorForLerp;
         cameraTargetYpos = Camera.main.gameObject.transform.position.y;
     }
 
@@ -392,8 +392,7 @@ public class GameController : MonoBehaviour
         else
         {
             openedSongs.Add(name);
-            string newString = string.Join(",", openedSongs.ToArray());
-            SPlayerPrefs.SetString("openedSongs", newString);
+            SPlayerPrefs.SetString("openedSongs", string.Join(",", openedSongs));
         }
         getListOfOpenedSongs();
     }
@@ -405,9 +404,7 @@ public class GameController : MonoBehaviour
     {
         if (SPlayerPrefs.GetString("openedSongs") != string.Empty)
         {
-            string Songs = SPlayerPrefs.GetString("openedSongs");
-            string[] tokens = Songs.Split(',');
-            openedSongs = tokens.ToList<string>();
+            openedSongs = SPlayerPrefs.GetString("openedSongs").Split(',').ToList();
         }
     }
 
@@ -1010,8 +1007,7 @@ public class GameController : MonoBehaviour
         temp.y = cameraTargetYpos;
         while (elapsedTime < 1f)
         {
-            Vector3 newCameraPos = Vector3.Lerp(Camera.main.gameObject.transform.position, temp, (elapsedTime / 0.2f));
-            Camera.main.gameObject.transform.position = newCameraPos;
+            Camera.main.gameObject.transform.position = Vector3.Lerp(Camera.main.gameObject.transform.position, temp, elapsedTime / 0.2f);
             elapsedTime += Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
@@ -1032,7 +1028,7 @@ public class GameController : MonoBehaviour
         if (currentGameMode == 4)
         {
             newBlock.GetComponent<BlockScript>().enabled = true; // Turn on BlockScript so it will be destroyed accourding to GameMode 4;
-            lastBlockName = newBlock.gameObject.name;
+            lastBlockName = newBlock.name;
         }
 
         newBlock.GetComponent<BoxCollider>().enabled = true;
@@ -1105,7 +1101,7 @@ public class GameController : MonoBehaviour
         float progress = 0;
         while (progress < 1f)
         {
-            Camera.main.GetComponent<Camera>().backgroundColor = Color.Lerp(Camera.main.GetComponent<Camera>().backgroundColor, RandomColorForLerp, progress / 1f);
+            Camera.main.backgroundColor = Color.Lerp(Camera.main.backgroundColor, RandomColorForLerp, progress);
 
             progress += Time.deltaTime;
             yield return new WaitForSeconds(smoothness);
